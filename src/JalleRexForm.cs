@@ -23,7 +23,7 @@ namespace JalleRex
 		private System.Windows.Forms.Label message1;
 		private System.Windows.Forms.Label footer;
 		private System.Windows.Forms.TextBox username;
-		private System.Windows.Forms.TextBox paasword;
+		private System.Windows.Forms.TextBox password;
 
 		private const string DefaultFolder = "C:\\TELRANIA";
 		private const int Revision = 4;
@@ -115,8 +115,8 @@ namespace JalleRex
 				local2 = "";
 				if (username != null)
 					username.Text = "";
-				if (paasword != null)
-					paasword.Text = "";
+				if (password != null)
+					password.Text = "";
 			}
 			if (local1 == "BILL")
 			{
@@ -124,8 +124,8 @@ namespace JalleRex
 				local2 = "";
 				if (username != null)
 					username.Text = "";
-				if (paasword != null)
-					paasword.Text = "";
+				if (password != null)
+					password.Text = "";
 			}
 		}
 		
@@ -457,7 +457,7 @@ namespace JalleRex
 		private void OK(object Sender, EventArgs Args)
 		{
 			string user = (fade)?("BILL"):(username.Text.Trim().ToUpper());
-			string pass = paasword.Text.Trim().ToUpper();
+			string pass = password.Text.Trim().ToUpper();
 			
             if (!duser.Equals(user) || !dpass.Equals(pass))
             {
@@ -562,12 +562,12 @@ namespace JalleRex
 				username.Visible = true;
 			}
 
-			if (paasword == null)
-				paasword = new System.Windows.Forms.TextBox();
-			paasword.Text = local2.Trim().ToUpper();
-			paasword.Size = new System.Drawing.Size(130, 30);
-			owner.Controls.Add(paasword);
-			paasword.Location = (fade)?(new Point(200,250)):(new Point(300,250));
+			if (password == null)
+				password = new System.Windows.Forms.TextBox();
+			password.Text = local2.Trim().ToUpper();
+			password.Size = new System.Drawing.Size(130, 30);
+			owner.Controls.Add(password);
+			password.Location = (fade)?(new Point(200,250)):(new Point(300,250));
 
 			if (cancel == null)
 				cancel = new System.Windows.Forms.Button();

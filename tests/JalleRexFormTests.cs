@@ -64,7 +64,7 @@ namespace JalleRex.Tests
 		{
 			get
 			{
-				return (TextBox)Field("paasword");
+				return (TextBox)Field("password");
 			}
 		}
 
