@@ -18,7 +18,7 @@ namespace JalleRex
 		private System.Windows.Forms.Label status;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label forget;
-		private System.Windows.Forms.Button recover;
+		private System.Windows.Forms.Button toggle;
 		private System.Windows.Forms.Label message;
 		private System.Windows.Forms.Label message1;
 		private System.Windows.Forms.Label footer;
@@ -516,7 +516,7 @@ namespace JalleRex
 		}
 		
 
-		private void Buttoning(object Sender, EventArgs Args)
+		private void Toggle(object Sender, EventArgs Args)
 		{
 			fade = !fade;
 			SetupLocalUser();
@@ -650,12 +650,12 @@ namespace JalleRex
 			owner.Controls.Add(message);
 			message.Location = new System.Drawing.Point(10, 310);
 
-			if (recover == null)
-				recover = new System.Windows.Forms.Button();
-			recover.Text = (fade)?("GM HSIQ AE ESDAQD SFPSME SGQ KS MNMD, OS CSTD HSIQ MNUVONE"):("GM HSIQ AE ESDAQD KS BGM SFPSME SGQ KM SFPSME, OS CSTD HSIQ SFPSME");
-			recover.Size = new System.Drawing.Size(300, 25);
-			owner.Controls.Add(recover);
-			recover.Location = new System.Drawing.Point(30, 340);
+			if (toggle == null)
+				toggle = new System.Windows.Forms.Button();
+			toggle.Text = (fade)?("GM HSIQ AE ESDAQD SFPSME SGQ KS MNMD, OS CSTD HSIQ MNUVONE"):("GM HSIQ AE ESDAQD KS BGM SFPSME SGQ KM SFPSME, OS CSTD HSIQ SFPSME");
+			toggle.Size = new System.Drawing.Size(300, 25);
+			owner.Controls.Add(toggle);
+			toggle.Location = new System.Drawing.Point(30, 340);
 
 			if (fade)
 			{
@@ -690,8 +690,8 @@ namespace JalleRex
 			this.create.Click += new System.EventHandler(this.Recover);
 			this.owner.FormClosed -= new FormClosedEventHandler(this.Logout);
 			this.owner.FormClosed += new FormClosedEventHandler(this.Logout);
-			this.recover.Click -= new System.EventHandler(this.Buttoning);
-			this.recover.Click += new System.EventHandler(this.Buttoning);
+			this.toggle.Click -= new System.EventHandler(this.Toggle);
+			this.toggle.Click += new System.EventHandler(this.Toggle);
 			owner.Show();
 			owner.Refresh();
 		}

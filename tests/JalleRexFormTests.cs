@@ -75,7 +75,7 @@ namespace JalleRex.Tests
 
 		private void Switch()
 		{
-			((Button)Field("recover")).PerformClick();
+			((Button)Field("toggle")).PerformClick();
 		}
 
 		// Accepts the form; the message box that the sign-in shows is closed by a timer on its own loop.
