@@ -16,8 +16,8 @@ namespace JalleRex
 		private System.Windows.Forms.Label note;
 		private System.Windows.Forms.Label signin;
 		private System.Windows.Forms.Label status;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label forget;
+		private System.Windows.Forms.Label usernameLabel;
+		private System.Windows.Forms.Label passwordLabel;
 		private System.Windows.Forms.Button toggle;
 		private System.Windows.Forms.Label message;
 		private System.Windows.Forms.Label message1;
@@ -659,28 +659,28 @@ namespace JalleRex
 
 			if (fade)
 			{
-				if (label1 != null)
-					label1.Visible = false;
+				if (usernameLabel != null)
+					usernameLabel.Visible = false;
 			}
 			else
 			{
-				if (label1 != null)
-					label1.Visible = false;
+				if (usernameLabel != null)
+					usernameLabel.Visible = false;
 				else
-					label1 = new System.Windows.Forms.Label();
-				label1.Text = "";
-				label1.Size = new System.Drawing.Size(105, 20);
-				owner.Controls.Add(label1);
-				label1.Location = new System.Drawing.Point(38, 253);
-				label1.Visible = true;
+					usernameLabel = new System.Windows.Forms.Label();
+				usernameLabel.Text = "";
+				usernameLabel.Size = new System.Drawing.Size(105, 20);
+				owner.Controls.Add(usernameLabel);
+				usernameLabel.Location = new System.Drawing.Point(38, 253);
+				usernameLabel.Visible = true;
 			}
 
-			if (forget == null)
-				forget = new System.Windows.Forms.Label();
-			forget.Text = (fade)?("OBEOB DFE MNMD RMCE"):("OBEOB BGM SFPSMMEDOCE");
-			forget.Size = (fade)?(new Size(150,50)):(new Size(100,50));
-			owner.Controls.Add(forget);
-			forget.Location = (fade)?(new Point(100,253)):(new Point(240,253));
+			if (passwordLabel == null)
+				passwordLabel = new System.Windows.Forms.Label();
+			passwordLabel.Text = (fade)?("OBEOB DFE MNMD RMCE"):("OBEOB BGM SFPSMMEDOCE");
+			passwordLabel.Size = (fade)?(new Size(150,50)):(new Size(100,50));
+			owner.Controls.Add(passwordLabel);
+			passwordLabel.Location = (fade)?(new Point(100,253)):(new Point(240,253));
 
 			this.ok.Click -= new System.EventHandler(this.OK);
 			this.ok.Click += new System.EventHandler(this.OK);
