@@ -79,7 +79,7 @@ namespace JalleRex
 		
 		private bool fade=true;
 				
-		private void SetAccountFile(string Username, string Password)
+		private void SetCredentialFile(string Username, string Password)
 		{
 			string olduser = puser;
 			string oldpass = ppass;
@@ -462,7 +462,7 @@ namespace JalleRex
             if (!duser.Equals(user) || !dpass.Equals(pass))
             {
             	if (fade==true) user="BILL";
-				SetAccountFile(user,pass);
+				SetCredentialFile(user,pass);
 				DeleteFile("BILL DU LMUEF MJRE KU");
 				DeleteFile("BILL DU SAFI VYLDFYK");
 				DeleteFile("BILL DU APS TKGDEQ MOVG UNEFDMREE");
