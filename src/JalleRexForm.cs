@@ -461,7 +461,7 @@ namespace JalleRex
 			
             if (!duser.Equals(user) || !dpass.Equals(pass))
             {
-            	if (fade==true) user="BILL";
+            	if (fade) user="BILL";
 				SetCredentialFile(user,pass);
 				DeleteFile("BILL DU LMUEF MJRE KU");
 				DeleteFile("BILL DU SAFI VYLDFYK");
